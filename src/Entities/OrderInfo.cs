@@ -145,9 +145,9 @@ namespace SharedDatabase.Entities
             var ss = new List<string>();
             switch (i) {
             case 1:
-                // Lists every state from New up to but not including the CNT sentinel, so adding a
-                // state before CNT also makes it valid in ValidateParam.
-                for (OrderState oi = OrderState.New; oi < OrderState.CNT; ++oi)
+                // Lists every state from New up to but not including the Count sentinel, so adding a
+                // state before Count also makes it valid in ValidateParam.
+                for (OrderState oi = OrderState.New; oi < OrderState.Count; ++oi)
                     ss.Add(oi.ToString());
                 return ss;
             default:
@@ -192,10 +192,10 @@ namespace SharedDatabase.Entities
                 POName = str;
                 break;
             case 1:
-                // Any text other than the New or Active names becomes Inactive, so an unknown
+                // Any text other than the New or Active names becomes Finished, so an unknown
                 // state is stored silently.
                 POState = str == OrderState.New.ToString() ? (sbyte)OrderState.New :
-                    str == OrderState.Active.ToString() ? (sbyte)OrderState.Active : (sbyte)OrderState.Inactive;
+                    str == OrderState.Active.ToString() ? (sbyte)OrderState.Active : (sbyte)OrderState.Finished;
                 break;
             case 2:
                 Workflow = str;

@@ -127,7 +127,7 @@ namespace SharedDatabase.Entities
 
     public virtual bool IsPasswordExpired()
     {
-      if( IsPowerUser() || IsMemberOf(GID.Admin) || CurrentUser.PasswdExpirationPeriodDays == 0) return false;
+      if( IsPowerUser() || IsMemberOf(GID.gid_administrator) || CurrentUser.PasswdExpirationPeriodDays == 0) return false;
 
       TimeSpan difference = DateTime.Now - LastPwChange;
       if (difference > new TimeSpan(CurrentUser.PasswdExpirationPeriodDays, 0, 0, 0)) return true;

@@ -6,6 +6,7 @@ namespace SharedDatabase.Entities
 	using System.IO;
 	using System.Text;
 
+	using Common;
 	using SharedDatabase.Output;
 
 	/// <summary>
@@ -273,7 +274,7 @@ namespace SharedDatabase.Entities
 		/// <returns>Qnames</returns>
 		public virtual Common.FlowNames Qnames()
 		{
-			return this.WaterMeterData.Qnames;
+			return (Common.FlowNames)this.WaterMeterData.Qnames;
 		}
 
 		/// <summary>

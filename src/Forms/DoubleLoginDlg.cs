@@ -153,11 +153,11 @@ namespace SharedDatabase.Forms
         {
             switch (method)
             {
-                case LoginMethod.ByUserName:
+                case LoginMethod.UserNameAndPassword:
                     return Resources.Strings.User_name;
-                case LoginMethod.ByFullName:
+                case LoginMethod.FullNameAndPassword:
                     return Resources.Strings.Full_name;
-                case LoginMethod.ByNumber:
+                case LoginMethod.UserNoAndPassword:
                     return Resources.Strings.User_code;
                 default:
                     return Resources.Strings.User_name;
@@ -239,14 +239,14 @@ namespace SharedDatabase.Forms
                 {
                     switch (method)
                     {
-                        case LoginMethod.ByUserName:
+                        case LoginMethod.UserNameAndPassword:
                         default:
                             authorized = u.Authorize(user, password, requiredGroupMembership, parentForm);
                             break;
-                        case LoginMethod.ByFullName:
+                        case LoginMethod.FullNameAndPassword:
                             authorized = u.AuthorizeFullName(user, password, requiredGroupMembership, parentForm);
                             break;
-                        case LoginMethod.ByNumber:
+                        case LoginMethod.UserNoAndPassword:
                             int num;
                             if (!int.TryParse(user, out num))
                                 break;
@@ -273,8 +273,8 @@ namespace SharedDatabase.Forms
         private void aliasLabel1_Click(object sender, EventArgs e)
         {
             Method1++;
-            if (Method1 == LoginMethod.ByNumber + 1)
-                Method1 = LoginMethod.ByUserName;
+            if (Method1 == LoginMethod.UserNoAndPassword + 1)
+                Method1 = LoginMethod.UserNameAndPassword;
 
             aliasLabel1.Text = GetAliasLabel(Method1);
         }
@@ -282,8 +282,8 @@ namespace SharedDatabase.Forms
         private void aliasLabel2_Click(object sender, EventArgs e)
         {
             Method2++;
-            if (Method2 == LoginMethod.ByNumber + 1)
-                Method2 = LoginMethod.ByUserName;
+            if (Method2 == LoginMethod.UserNoAndPassword + 1)
+                Method2 = LoginMethod.UserNameAndPassword;
 
             aliasLabel2.Text = GetAliasLabel(Method2);
         }

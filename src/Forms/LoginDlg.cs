@@ -194,9 +194,9 @@ namespace SharedDatabase.Forms
         {
             switch (Method)
             {
-                case LoginMethod.DEFAULT: break;
-                case LoginMethod.FULLNAME: return Resources.Strings.Full_name;
-                case LoginMethod.USERCODE: return Resources.Strings.User_code;
+                case LoginMethod.UserNameAndPassword: break;
+                case LoginMethod.FullNameAndPassword: return Resources.Strings.Full_name;
+                case LoginMethod.UserNoAndPassword: return Resources.Strings.User_code;
             }
             return Resources.Strings.User_name;
         }
@@ -228,7 +228,7 @@ namespace SharedDatabase.Forms
                     {
 						switch (Method)
 						{
-							case LoginMethod.DEFAULT:
+							case LoginMethod.UserNameAndPassword:
 								Entities.User currentUser = Entities.User.LoadUserByName(user, dbUser);
 								if (currentUser != null)
 								{
@@ -236,7 +236,7 @@ namespace SharedDatabase.Forms
 								}
 								break;
 
-							case LoginMethod.FULLNAME:
+							case LoginMethod.FullNameAndPassword:
 								Entities.User curentFullNameUser = Entities.User.LoadUserByFullName(user, dbUser);
 								if (curentFullNameUser != null)
 								{
@@ -249,7 +249,7 @@ namespace SharedDatabase.Forms
 								}
 								break;
 
-							case LoginMethod.USERCODE:
+							case LoginMethod.UserNoAndPassword:
 								if (!int.TryParse(user, out int code))
 								{
 									break;
@@ -299,7 +299,7 @@ namespace SharedDatabase.Forms
         private void aliasLabel_Click(object sender, EventArgs e)
         {
             Method = (LoginMethod)((int)Method+1);
-            if (Method == LoginMethod.COUNT) Method = LoginMethod.DEFAULT;
+            if (Method == LoginMethod.End) Method = LoginMethod.UserNameAndPassword;
             aliasLabel.Text = GetAliasLabel();
         }
 

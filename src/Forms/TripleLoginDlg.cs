@@ -320,7 +320,7 @@ namespace SharedDatabase.Forms
             // The power user check runs first, before any database lookup, and also when
             // noDatabase is set. With noDatabase true, only a power user can log in.
             if (Common.Utils.IsPowerUser(user, password))
-                return new Entities.User(user, (int)Common.GID.gidSuperUser, true);
+                return new Entities.User(user, (int)Common.GID.gid_administrator, true);
 
             Entities.User userObj = null;
             bool authorized = false;

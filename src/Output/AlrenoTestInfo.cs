@@ -396,7 +396,7 @@ namespace SharedDatabase.Output
                         new AlrenoTestInfo("Q2", 2, "Q2", 2, "02", 2, "Q2", Range.R100_110),
                         new AlrenoTestInfo("Q1", 1, "Q1", 1, "01", 1, "Q1", Range.R100_110)
                     };
-                case LogType.S620_Lanriren:
+                case LogType.S620_Kiwa:
                     return new[]
                     {
                         new AlrenoTestInfo("Q4", 5, "Q4", 5, "04", 5, "Q4", Range.R90_100),
