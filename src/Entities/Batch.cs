@@ -100,7 +100,7 @@ namespace SharedDatabase.Entities
 			{
 				// IndexOf(param) == 1 checks the first occurrence only, so the bracket test at
 				// paramLength + 1 is what rejects longer prefixes.
-				if (paramLength + 1 < test.Name.Length && test.Name[0] == '[' && test.Name.IndexOf(param) == 1 && test.Name[paramLength + 1] == ']')
+				if (paramLength + 2 < test.Name.Length && test.Name[0] == '[' && test.Name.IndexOf(param) == 1 && test.Name[paramLength + 1] == ']')
 				{
 					tests.Add(test);
 				}
