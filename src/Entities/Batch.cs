@@ -89,8 +89,8 @@ namespace SharedDatabase.Entities
 		}
 
 		/// <summary>
-		/// Returns auto tests whose name starts with "[" + param + "]" followed by at least one
-		/// more character; e.g. param "AB" matches "[AB]1" but not "[AB]" or "[ABC]1".
+		/// Returns auto tests whose name starts with "[" + param + "]", as AutoTestRslts and
+		/// WaterMeter.AutoMeterTestRslts do; e.g. param "AB" matches "[AB]1" and "[AB]" but not "[ABC]1".
 		/// </summary>
 		public virtual IList<TestData> AutoTests(string param)
 		{
@@ -100,7 +100,7 @@ namespace SharedDatabase.Entities
 			{
 				// IndexOf(param) == 1 checks the first occurrence only, so the bracket test at
 				// paramLength + 1 is what rejects longer prefixes.
-				if (paramLength + 2 < test.Name.Length && test.Name[0] == '[' && test.Name.IndexOf(param) == 1 && test.Name[paramLength + 1] == ']')
+				if (paramLength + 1 < test.Name.Length && test.Name[0] == '[' && test.Name.IndexOf(param) == 1 && test.Name[paramLength + 1] == ']')
 				{
 					tests.Add(test);
 				}

@@ -79,7 +79,7 @@ namespace SharedDatabase.Tests
                 batch.Tests.Add(new TestData { Name = name });
 
             Assert.Equal(new[] { "Q3", "[x", "", "Flow[1]" }, batch.RegularTests().Select(t => t.Name));
-            Assert.Equal(new[] { "[AB]1" }, batch.AutoTests("AB").Select(t => t.Name));
+            Assert.Equal(new[] { "[AB]1", "[AB]" }, batch.AutoTests("AB").Select(t => t.Name));
             Assert.Empty(batch.AutoTests("C"));
         }
 
