@@ -29,8 +29,7 @@ namespace SharedDatabase.Forms
             InitializeComponent();
             this.session = session;
             showExtensions = showLocalExtensions;
-            if (showLocalExtensions)
-                copyFromRemoteButton.Visible = true;
+            copyFromRemoteButton.Visible = showLocalExtensions;
 
             try
             {
@@ -271,16 +270,22 @@ namespace SharedDatabase.Forms
                 IList<User> listOfMergedUsers = new List<User>();
                 IList<Group> listOfMergedGroups = new List<Group>();
 
+                // Each remote group is recreated once, and its members get that copy instead of the
+                // group object loaded by the remote session.
+                foreach (Group remoteGroup in listOfRemoteGroups)
+                {
+                    Group mergedGroup = new Group(remoteGroup.GID) { AccessFlags = remoteGroup.AccessFlags };
+                    listOfMergedGroups.Add(mergedGroup);
+                    localSession.SaveOrUpdate(mergedGroup);
+                }
+
                 foreach (User remoteUser in listOfRemoteUsers)
                 {
                     User mergedUser = (User) remoteUser.Clone();
                     listOfMergedUsers.Add(mergedUser);
                     foreach (Group ug in remoteUser.Groups)
                     {
-                        // Each group is recreated from its GID alone instead of reusing the group
-                        // object loaded by the remote session.
-                        Group mergedGroup = new Group(ug.GID);
-                        mergedUser.AddGroup(mergedGroup);
+                        mergedUser.AddGroup(listOfMergedGroups[listOfRemoteGroups.IndexOf(ug)]);
                     }
                     localSession.SaveOrUpdate(mergedUser);
                 }
