@@ -142,6 +142,14 @@ namespace SharedDatabase.Forms
                 MessageBox.Show(Resources.Strings.Tag_taken);
                 return false;
             }
+            if (txtPassword.Text != string.Empty && !userHasToChangePasswdCheckBox.Checked)
+            {
+                if (!SharedDatabase.Entities.User.IsPasswordMeetsRequirements(txtPassword.Text, out string defaultMessage))
+                {
+                    MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements + Environment.NewLine + defaultMessage, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
+            }
 
             ITransaction transaction = session.BeginTransaction();
             try
@@ -154,14 +162,6 @@ namespace SharedDatabase.Forms
                 // update passwd
                 if (txtPassword.Text != string.Empty)
                 {
-                    if (!userHasToChangePasswdCheckBox.Checked)
-                    {
-                        if (!SharedDatabase.Entities.User.IsPasswordMeetsRequirements(txtPassword.Text, out string defaultMessage))
-                        {
-                            MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements + Environment.NewLine + defaultMessage, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            return false;
-                        }
-                    }
                     user.SetPassword(txtPassword.Text);
                 }
                 if (userHasToChangePasswdCheckBox.Checked)
