@@ -29,7 +29,8 @@ namespace SharedDatabase.Forms
             InitializeComponent();
             this.session = session;
             showExtensions = showLocalExtensions;
-            copyFromRemoteButton.Visible = showLocalExtensions;
+            if (showLocalExtensions)
+                copyFromRemoteButton.Visible = true;
 
             try
             {
