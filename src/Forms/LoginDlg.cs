@@ -178,6 +178,40 @@ namespace SharedDatabase.Forms
             Localize();
             if (user == null) userNameTextBox.Select(); else passwordTextBox.Select();
             smartCardReader = null;
+
+            //Smart reader init
+            try
+            {
+                card = new CardNative();
+                foreach (string s in card.ListReaders())
+                {
+                    if (s.Contains("NFC"))
+                    {
+                        smartCardReader = s;
+                        break;
+                    }
+                }
+
+                if (!string.IsNullOrEmpty(smartCardReader))
+                {
+                    card.OnCardInserted += (sndr, args) =>
+                    {
+                        if (InvokeRequired) Invoke(new EventHandler<CardInsertedEventArgs>(OnCardInserted), sndr, args);
+                        else OnCardInserted(sndr, args);
+                    };
+                    card.OnCardRemoved += (sndr, args) =>
+                    {
+                        if (InvokeRequired) Invoke(new EventHandler<CardRemovedEventArgs>(OnCardRemoved), sndr, args);
+                        else OnCardRemoved(sndr, args);
+                    };
+                    card.StartCardEvents(smartCardReader);
+                    Text += " (NFC)";
+                }
+            }
+            catch (Exception)
+            {
+                smartCardReader = null;
+            }
         }
 
         private void Localize()
