@@ -234,7 +234,13 @@ namespace SharedDatabase.Forms
             if (!noDatabase)
             {
                 DBSettings settings = CurrentUser.LocalUsersDB;
-                u = User.LoadUserByName(user, settings);
+                int num;
+                if (method == LoginMethod.FullNameAndPassword)
+                    u = User.LoadUserByFullName(user, settings);
+                else if (method == LoginMethod.UserNoAndPassword)
+                    u = int.TryParse(user, out num) ? User.LoadUserByNumber(num, settings) : null;
+                else
+                    u = User.LoadUserByName(user, settings);
                 if (u != null)
                 {
                     switch (method)
@@ -247,7 +253,6 @@ namespace SharedDatabase.Forms
                             authorized = u.AuthorizeFullName(user, password, requiredGroupMembership, parentForm);
                             break;
                         case LoginMethod.UserNoAndPassword:
-                            int num;
                             if (!int.TryParse(user, out num))
                                 break;
                             authorized = u.AuthorizeNumber(num, password, requiredGroupMembership, parentForm);

@@ -329,7 +329,14 @@ namespace SharedDatabase.Forms
             if (!noDatabase)
             {
                 Common.DBSettings LDBSettings = Common.CurrentUser.LocalUsersDB;
-                userObj = Entities.User.LoadUserByName(user, LDBSettings);
+                int number;
+                // The user is looked up by what the login method takes: full name, number or name.
+                if (method == Common.LoginMethod.FullNameAndPassword)
+                    userObj = Entities.User.LoadUserByFullName(user, LDBSettings);
+                else if (method == Common.LoginMethod.UserNoAndPassword)
+                    userObj = Int32.TryParse(user, out number) ? Entities.User.LoadUserByNumber(number, LDBSettings) : null;
+                else
+                    userObj = Entities.User.LoadUserByName(user, LDBSettings);
                 if (userObj != null)
                 {
                     switch (method)
@@ -344,7 +351,6 @@ namespace SharedDatabase.Forms
                             authorized = userObj.AuthorizeFullName(user, password, requiredGroupMembership, parentForm);
                             break;
                         case Common.LoginMethod.UserNoAndPassword:
-                            int number;
                             // For the user number method, text that is not an integer is never
                             // authorized.
                             if (Int32.TryParse(user, out number))
