@@ -11,6 +11,8 @@ namespace SharedDatabase.Tests
     /// </summary>
     static class Ui
     {
+        static readonly List<Timer> answering = new List<Timer>();
+
         public static T Get<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
@@ -34,8 +36,18 @@ namespace SharedDatabase.Tests
                 captions.Add(modal.Text);
                 if (answer != null) answer(modal); else modal.Close();
             };
+            answering.Add(timer);
             timer.Start();
             return captions;
+        }
+
+        /// <summary>
+        /// Stops waiting for the modal windows that have not opened.
+        /// </summary>
+        public static void StopAnswering()
+        {
+            answering.ForEach(timer => timer.Dispose());
+            answering.Clear();
         }
 
         /// <summary>
