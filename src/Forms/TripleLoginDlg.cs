@@ -306,9 +306,9 @@ namespace SharedDatabase.Forms
             else
             {
                 MessageBox.Show(Resources.Strings.Invalid_username_or_password, Resources.Strings.Error, MessageBoxButtons.OK);
-                // The designer gives okButton DialogResult.OK, which would close the dialog after
-                // this handler. Resetting it to None keeps the dialog open until all three
-                // workplaces are authorized.
+                // okButton has no DialogResult of its own (under Mono one set by the button closes
+                // a modal dialog whatever the handler sets after it), so the dialog stays open
+                // until all three workplaces are authorized.
                 DialogResult = DialogResult.None;
             }
         }
@@ -836,7 +836,6 @@ namespace SharedDatabase.Forms
             // okButton
             // 
             resources.ApplyResources(this.okButton, "okButton");
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Name = "okButton";
             this.okButton.UseVisualStyleBackColor = true;
             this.okButton.Click += new System.EventHandler(this.okButton_Click);

@@ -174,22 +174,34 @@ namespace SharedDatabase.Tests
             CurrentUser.AuthorizedAs = AuthorizedAs.User;
             using (var dlg = new TripleLoginDlg())
             {
-                dlg.Show();
-                Type(dlg, "userNameTextBox1", "anna");
-                Type(dlg, "passwordTextBox1", "secret123");
-                Type(dlg, "userNameTextBox2", "bob");
-                Type(dlg, "passwordTextBox2", "wrong123");
-                Type(dlg, "userNameTextBox3", "carl");
+                // Modal, as the program shows it: a refused OK must leave the dialog open.
+                List<string> refusal = null, cancel = null;
+                string[] states = null;
+                bool openAfterRefusal = false;
+                Ui.OnNextModal(d =>
+                {
+                    Type(dlg, "userNameTextBox1", "anna");
+                    Type(dlg, "passwordTextBox1", "secret123");
+                    Type(dlg, "userNameTextBox2", "bob");
+                    Type(dlg, "passwordTextBox2", "wrong123");
+                    Type(dlg, "userNameTextBox3", "carl");
+                    refusal = Press(dlg, "okButton");
+                    states = new[] { State(dlg, 1), State(dlg, 2), State(dlg, 3) };
+                    var later = new Timer { Interval = 200 };
+                    later.Tick += (s, e) =>
+                    {
+                        later.Dispose();
+                        openAfterRefusal = dlg.Visible && CurrentUser.User != null;
+                        cancel = Press(dlg, "cancelButton");
+                    };
+                    later.Start();
+                });
 
-                Assert.Equal(new[] { "Error" }, Press(dlg, "okButton"));
-                Assert.True(dlg.Visible);
-                Assert.Equal(DialogResult.None, dlg.DialogResult);
-                Assert.Equal(new[] { "accepted", "rejected", "questionMark" }, new[] { State(dlg, 1), State(dlg, 2), State(dlg, 3) });
-                Assert.Equal("anna", CurrentUser.User.ToString());
-
-                Assert.Empty(Press(dlg, "cancelButton"));
-                Assert.Equal(DialogResult.Cancel, dlg.DialogResult);
-                Assert.False(dlg.Visible);
+                Assert.Equal(DialogResult.Cancel, dlg.ShowDialog());
+                Assert.Equal(new[] { "Error" }, refusal);
+                Assert.Equal(new[] { "accepted", "rejected", "questionMark" }, states);
+                Assert.True(openAfterRefusal);
+                Assert.Empty(cancel);
                 Assert.Null(CurrentUser.User);
                 Assert.Equal(AuthorizedAs.Unknown, CurrentUser.AuthorizedAs);
             }
