@@ -5,18 +5,9 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-need=()
-command -v mono >/dev/null || need+=(mono-complete)
-command -v pg_ctlcluster >/dev/null || need+=(postgresql)
-if [ ${#need[@]} -gt 0 ]; then
-    apt-get update -q
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${need[@]}"
-fi
+. db/start.sh
 
-# PostgreSQL on 127.0.0.1, user postgres with password postgres; the database is kept between runs.
-cluster=$(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}')
-pg_ctlcluster $cluster start 2>/dev/null || true
-su postgres -c "psql -q -c \"alter user postgres password 'postgres'\""
+# The users database is kept between runs.
 if [ -z "$(su postgres -c "psql -tAc \"select 1 from pg_database where datname = 'shareddb'\"")" ]; then
     su postgres -c "createdb shareddb"
     PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d shareddb -v ON_ERROR_STOP=1 -f db/schema.sql

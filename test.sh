@@ -5,19 +5,9 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-need=()
-command -v mono >/dev/null || need+=(mono-complete)
-command -v xvfb-run >/dev/null || need+=(xvfb)
-command -v pg_ctlcluster >/dev/null || need+=(postgresql)
-if [ ${#need[@]} -gt 0 ]; then
-    apt-get update -q
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${need[@]}"
-fi
+. db/start.sh xvfb-run xvfb
 
-# PostgreSQL on 127.0.0.1, user postgres with password postgres; the tests' databases.
-cluster=$(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}')
-pg_ctlcluster $cluster start 2>/dev/null || true
-su postgres -c "psql -q -c \"alter user postgres password 'postgres'\""
+# The tests' users databases.
 for db in shareddb_local shareddb_remote; do
     su postgres -c "dropdb --if-exists $db && createdb $db"
     PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d $db -v ON_ERROR_STOP=1 -f db/schema.sql
