@@ -58,27 +58,29 @@ namespace SharedDatabase.Forms
                 return;
             }
 
-            ISession session = UsersDB.CreateSession();
-            Entities.User user = session.QueryOver<Entities.User>().Where(x => x.UserName == userName).SingleOrDefault();
-            if (user == null || user.IsPasswordUsedInPast(txtPassword.Text))
+            using (ISession session = UsersDB.CreateSession())
             {
-                MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
-            }
+                Entities.User user = session.QueryOver<Entities.User>().Where(x => x.UserName == userName).SingleOrDefault();
+                if (user == null || user.IsPasswordUsedInPast(txtPassword.Text))
+                {
+                    MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
 
-            ITransaction transaction = session.BeginTransaction();
-            try
-            {
-                user.SetPassword(txtPassword.Text);
-                session.SaveOrUpdate(user);
-                transaction.Commit();
-                DialogResult = DialogResult.OK;
-                Close();
-            }
-            catch (Exception ex)
-            {
-                transaction.Rollback();
-                MessageBox.Show(string.Format("{0}{1}{2}", Resources.Strings.Save_or_update_user_failed, Environment.NewLine, ex.Message), Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                ITransaction transaction = session.BeginTransaction();
+                try
+                {
+                    user.SetPassword(txtPassword.Text);
+                    session.SaveOrUpdate(user);
+                    transaction.Commit();
+                    DialogResult = DialogResult.OK;
+                    Close();
+                }
+                catch (Exception ex)
+                {
+                    transaction.Rollback();
+                    MessageBox.Show(string.Format("{0}{1}{2}", Resources.Strings.Save_or_update_user_failed, Environment.NewLine, ex.Message), Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
             }
         }
     }
