@@ -5,7 +5,9 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-. db/start.sh
+# db/start.sh would take this script's arguments as its own: source it from a function.
+start_db() { . db/start.sh; }
+start_db
 
 # The users database is kept between runs.
 if [ -z "$(su postgres -c "psql -tAc \"select 1 from pg_database where datname = 'shareddb'\"")" ]; then

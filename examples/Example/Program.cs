@@ -15,6 +15,7 @@ namespace Example
     ///   SHAREDDB_REMOTE          connection string of the remote users database (optional)
     ///   SHAREDDB_POWER_USER      name and password of the power user (optional)
     ///   SHAREDDB_POWER_PASSWORD
+    ///   SHAREDDB_PASSWORD_EXPIRY_DAYS days after which a password expires (optional; 0: never)
     /// After a login dialog closes, its result and the current user(s) are printed.
     /// </summary>
     static class Program
@@ -42,14 +43,16 @@ namespace Example
                 CurrentUser.RemoteUsersDB = new DBSettings { DbType = DBType.PostgreSQL, ConnectionString = remote };
             Utils.PowerUserName = Environment.GetEnvironmentVariable("SHAREDDB_POWER_USER");
             Utils.PowerUserPassword = Environment.GetEnvironmentVariable("SHAREDDB_POWER_PASSWORD");
+            int.TryParse(Environment.GetEnvironmentVariable("SHAREDDB_PASSWORD_EXPIRY_DAYS"), out int expiryDays);
+            CurrentUser.PasswdExpirationPeriodDays = expiryDays;
+            // The user management edits, and PasswordChangeDlg saves a new password in, this database.
+            UsersDB.DbType = DBType.PostgreSQL;
+            UsersDB.ConnectionString = local;
             Application.EnableVisualStyles();
 
             if (dialog == "users")
             {
-                // The dialog edits the users of the local database; with a remote database it
-                // also offers to copy the remote users.
-                UsersDB.DbType = DBType.PostgreSQL;
-                UsersDB.ConnectionString = local;
+                // With a remote database the dialog also offers to copy the remote users.
                 using (ISession session = UsersDB.CreateSession())
                 using (UserManagementDlg dlg = new UserManagementDlg(session, CurrentUser.RemoteUsersDB != null))
                     dlg.ShowDialog();
