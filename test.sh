@@ -13,4 +13,5 @@ for db in shareddb_local shareddb_remote; do
     PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d $db -v ON_ERROR_STOP=1 -f db/schema.sql
 done
 
-xvfb-run -a dotnet test tests/SharedDatabase.Tests
+# A dialog test that waits on a window nobody answers fails after a minute instead of hanging.
+xvfb-run -a dotnet test tests/SharedDatabase.Tests --blame-hang-timeout 60s --blame-hang-dump-type none

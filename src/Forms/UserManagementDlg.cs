@@ -31,7 +31,14 @@ namespace SharedDatabase.Forms
             showExtensions = showLocalExtensions;
             if (showLocalExtensions)
                 copyFromRemoteButton.Visible = true;
+            LoadGroupsAndUsers();
+        }
 
+        /// <summary>
+        /// Reads the displayed groups and the listed users from the dialog's session.
+        /// </summary>
+        private void LoadGroupsAndUsers()
+        {
             try
             {
                 IList<Group> groups = session.QueryOver<Group>().List();
@@ -294,8 +301,10 @@ namespace SharedDatabase.Forms
                 t.Commit();
 
                 localSession.Flush();
-                // The dialog now shows the copied users instead of the list loaded at startup.
-                listOfUsers = listOfMergedUsers;
+                // The dialog now shows, and goes on editing, the copied users and groups in the
+                // session that saved them, instead of those loaded at startup.
+                session = localSession;
+                LoadGroupsAndUsers();
                 ListUsers();
                 // The count reported is the number of remote users read.
                 MessageBox.Show(String.Format(Resources.Strings.N_users_copied, listOfRemoteUsers.Count), Resources.Strings.Confirmation, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -227,7 +227,7 @@ namespace SharedDatabase.Tests
         }
 
         [Fact]
-        public void CopyFromRemoteReplacesLocalUsersAndGroupsOrWarnsWithoutRemote()
+        public void CopyFromRemoteReplacesLocalUsersAndGroupsThatTheDialogGoesOnEditingOrWarnsWithoutRemote()
         {
             using (var remote = TestDb.Reset(TestDb.Remote))
             {
@@ -255,6 +255,17 @@ namespace SharedDatabase.Tests
             Func<ISession, string[]> groups = s => s.QueryOver<Group>().List().Select(g => g.GID + ":" + g.AccessFlags).OrderBy(g => g).ToArray();
             Assert.Equal(groups(TestDb.Open(TestDb.Remote)), groups(local));
             Assert.Equal(new List<GID> { GID.gid_tester, GID.gid_maintenance }, Load("rob").Groups.Select(g => g.GID).OrderBy(g => g));
+
+            // The same dialog goes on editing the copied users and adding users to the copied groups.
+            Ui.OnNextModal(f => { Fill(f, fullName: "Robert Remote", groups: new[] { 0, 2 }); Ok(f); });
+            Click("editButton", 0);
+            Ui.OnNextModal(f => { Fill(f, "bob", "5", "Bob Brown", null, "bobpass42", null, 1); Ok(f); });
+            Click("addButton");
+
+            Assert.Equal(new[] { "rob|3|Robert Remote|R0B|Tester, Head of lab", "rita|4|Rita Remote||Tester", "bob|5|Bob Brown||Specialist" }, Rows());
+            Assert.Equal("Robert Remote", Load("rob").FullName);
+            Assert.Equal(new List<GID> { GID.gid_tester, GID.gid_head_of_lab }, Load("rob").Groups.Select(g => g.GID).OrderBy(g => g));
+            Assert.Equal(GID.gid_specialist, Load("bob").Groups.Single().GID);
         }
     }
 }
