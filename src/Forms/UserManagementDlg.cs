@@ -193,7 +193,8 @@ namespace SharedDatabase.Forms
         {
             if (listViewUsers.SelectedItems.Count == 1 && listViewUsers.SelectedItems[0].Tag is User)
             {
-                new EditSelectedUser(session, listViewUsers.SelectedItems[0].Tag as User, displayedGroups).ShowDialog();
+                using (EditSelectedUser editor = new EditSelectedUser(session, listViewUsers.SelectedItems[0].Tag as User, displayedGroups))
+                    editor.ShowDialog();
                 // The list is rebuilt whatever the editor returns, because edits are made on the
                 // same User instance.
                 ListUsers();
@@ -208,7 +209,10 @@ namespace SharedDatabase.Forms
         private void addButton_Click(object sender, EventArgs e)
         {
             User newUser = new User();
-            if (new EditSelectedUser(session, newUser, displayedGroups).ShowDialog() == DialogResult.OK)
+            DialogResult result;
+            using (EditSelectedUser editor = new EditSelectedUser(session, newUser, displayedGroups))
+                result = editor.ShowDialog();
+            if (result == DialogResult.OK)
             {
                 // The new user joins the in-memory list only when the editor returns OK.
                 listOfUsers.Add(newUser);
