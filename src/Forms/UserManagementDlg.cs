@@ -279,7 +279,6 @@ namespace SharedDatabase.Forms
                 foreach (Group group in listOfLocalGroups)
                     localSession.Delete(group);
 
-                IList<User> listOfMergedUsers = new List<User>();
                 IList<Group> listOfMergedGroups = new List<Group>();
 
                 // Each remote group is recreated once, and its members get that copy instead of the
@@ -294,7 +293,6 @@ namespace SharedDatabase.Forms
                 foreach (User remoteUser in listOfRemoteUsers)
                 {
                     User mergedUser = (User) remoteUser.Clone();
-                    listOfMergedUsers.Add(mergedUser);
                     foreach (Group ug in remoteUser.Groups)
                     {
                         mergedUser.AddGroup(listOfMergedGroups[listOfRemoteGroups.IndexOf(ug)]);
