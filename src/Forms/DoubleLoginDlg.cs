@@ -299,11 +299,21 @@ namespace SharedDatabase.Forms
 
             card.Connect(smartCardReader, GemCard.SHARE.Shared, GemCard.PROTOCOL.T0orT1);
 
-            APDUResponse Resp = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
+            APDUResponse Resp;
+            try
+            {
+                Resp = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                card.Disconnect(GemCard.DISCONNECT.Leave);
+            }
 
             string tag = Resp.ToString();
-
-            card.Disconnect(GemCard.DISCONNECT.Leave);
 
             bool authorized = false;
 

@@ -309,9 +309,19 @@ namespace SharedDatabase.Forms
         {
             BackColor = Color.Green;
             card.Connect(smartCardReader, GemCard.SHARE.Shared, GemCard.PROTOCOL.T0orT1);
-            GemCard.APDUResponse cardResponse = card.Transmit(new GemCard.APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 0x07));
-            txtTag.Text = cardResponse.ToString();
-            card.Disconnect(GemCard.DISCONNECT.Leave);
+            try
+            {
+                GemCard.APDUResponse cardResponse = card.Transmit(new GemCard.APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 0x07));
+                txtTag.Text = cardResponse.ToString();
+            }
+            catch (Exception)
+            {
+                // A card pulled away during the read leaves the tag as it was.
+            }
+            finally
+            {
+                card.Disconnect(GemCard.DISCONNECT.Leave);
+            }
         }
 
         void OnCardRemoved(object sender, GemCard.CardRemovedEventArgs args)

@@ -357,9 +357,20 @@ namespace SharedDatabase.Forms
         {
             BackColor = Color.Green;
             card.Connect(smartCardReader, GemCard.SHARE.Shared, GemCard.PROTOCOL.T0orT1);
-            GemCard.APDUResponse cardResponse = card.Transmit(new GemCard.APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 0x07));
+            GemCard.APDUResponse cardResponse;
+            try
+            {
+                cardResponse = card.Transmit(new GemCard.APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 0x07));
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                card.Disconnect(GemCard.DISCONNECT.Leave);
+            }
             string tag = cardResponse.ToString();
-            card.Disconnect(GemCard.DISCONNECT.Leave);
             DBSettings[] users = new DBSettings[] { CurrentUser.RemoteUsersDB, CurrentUser.LocalUsersDB };
             bool valid = false;
             AuthorizedAs authorizedAs = AuthorizedAs.User;

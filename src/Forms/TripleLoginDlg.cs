@@ -421,11 +421,23 @@ namespace SharedDatabase.Forms
             card.Connect(smartCardReader, SHARE.Shared, PROTOCOL.T0orT1);
             // The reply's string form is the tag used both to look up the user and to authorize
             // them.
-            APDUResponse response = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
+            APDUResponse response;
+            try
+            {
+                response = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
+            }
+            catch (Exception)
+            {
+                // A card pulled away during the read gives no tag and logs no one in.
+                return;
+            }
+            finally
+            {
+                // The card is read only once per insertion and is released straight away. Later
+                // insertions reconnect.
+                card.Disconnect(DISCONNECT.Leave);
+            }
             string tag = response.ToString();
-            // The card is read only once per insertion and is released straight away. Later
-            // insertions reconnect.
-            card.Disconnect(DISCONNECT.Leave);
 
             // Login with that tag
             bool authorized = false;

@@ -246,6 +246,36 @@ namespace SharedDatabase.Tests
         }
 
         [Fact]
+        public void CardThatCannotBeReadLogsNoOneInAndTheNextCardDoes()
+        {
+            images.SetValue(null, new NamedImages());
+            Environment.SetEnvironmentVariable("GEMCARD_READERS", "ACS NFC Reader");
+            foreach (var dlg in new Form[] { new LoginDlg(), new DoubleLoginDlg(), new TripleLoginDlg() })
+                using (dlg)
+                {
+                    // A card file that exists but cannot be read: the card is gone during the read.
+                    Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", "/proc/self/mem");
+                    dlg.Show();
+                    if (!(dlg is LoginDlg)) dlg.ActiveControl = Ui.Get<TextBox>(dlg, "userNameTextBox1");
+                    var errors = Ui.OnNextModal();
+                    Assert.True(Ui.WaitFor(() => dlg.BackColor == Color.Green));
+                    Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", card);
+                    Assert.True(Ui.WaitFor(() => dlg.BackColor != Color.Green));
+                    Assert.True(dlg.Visible);
+                    Assert.Empty(errors);
+                    Assert.Null(CurrentUser.User);
+
+                    File.WriteAllText(card, "04A1B2\n");
+                    Assert.True(Ui.WaitFor(() => dlg is LoginDlg ? !dlg.Visible : State(dlg, 1) == "accepted"));
+                    Assert.Equal("anna", CurrentUser.User.ToString());
+                    dlg.Close();
+                    File.Delete(card);
+                    CurrentUser.Restore(null);
+                    Ui.StopAnswering();
+                }
+        }
+
+        [Fact]
         public void ExpiredPasswordMustBeChangedToANewStrongOne()
         {
             SaveUsers(TestDb.Local, DateTime.Now.AddDays(-40));
