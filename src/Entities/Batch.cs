@@ -171,6 +171,7 @@ namespace SharedDatabase.Entities
 			ProcedureName = oriBatch.ProcedureName;
 			IsRemoteProcedure = oriBatch.IsRemoteProcedure;
 			PurchaseOrder = oriBatch.PurchaseOrder;
+			Workflow = oriBatch.Workflow;
 			ProcedureDescription = oriBatch.ProcedureDescription;
 			ProcedureRevision = oriBatch.ProcedureRevision;
 			WatermetersStr = oriBatch.WatermetersStr;
@@ -434,12 +435,11 @@ namespace SharedDatabase.Entities
 			writer.Write(Counter8);
 			writer.Write(Counter9);
 			writer.Write(Counter10);
-			// Times are stored as text in the current culture's default format, so a stream
-			// written under one culture may not parse under another, and sub-second precision is
-			// lost.
-			writer.Write(StartTime.ToString());
-			writer.Write(EndTime.ToString());
-			writer.Write(SaveTime.ToString());
+			// Times are stored as text in the round-trip format, which keeps sub-second precision
+			// and reads back under any culture.
+			writer.Write(StartTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+			writer.Write(EndTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+			writer.Write(SaveTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
 			writer.Write(Dirty);
 			writer.Write(RsltsSent);
 			writer.Write(RsltsPrinted);
@@ -520,9 +520,9 @@ namespace SharedDatabase.Entities
 			Counter8 = reader.ReadInt32();
 			Counter9 = reader.ReadInt32();
 			Counter10 = reader.ReadInt32();
-			StartTime = DateTime.Parse(reader.ReadString());
-			EndTime = DateTime.Parse(reader.ReadString());
-			SaveTime = DateTime.Parse(reader.ReadString());
+			StartTime = DateTime.Parse(reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+			EndTime = DateTime.Parse(reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+			SaveTime = DateTime.Parse(reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
 			Dirty = reader.ReadBoolean();
 			RsltsSent = reader.ReadBoolean();
 			RsltsPrinted = reader.ReadBoolean();

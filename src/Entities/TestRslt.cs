@@ -786,11 +786,10 @@ namespace SharedDatabase.Entities
             writer.Write(MethodClass != null ? MethodClass : string.Empty);
             writer.Write(TestDone);
             writer.Write(Remark != null ? Remark : string.Empty);
-            // Times are stored as text and read back with DateTime.Parse, so the writing and
-            // reading sides must use the same culture format. The text form also keeps only what
-            // ToString prints.
-            writer.Write(StartTime.ToString());
-            writer.Write(EndTime.ToString());
+            // Times are stored as text in the round-trip format, which keeps sub-second precision
+            // and reads back under any culture.
+            writer.Write(StartTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+            writer.Write(EndTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
             writer.Write(FlowSetTime);
             writer.Write(TimeBtwnMassMsrmnts);
             writer.Write(TestTime);
@@ -939,10 +938,8 @@ namespace SharedDatabase.Entities
             MethodClass = reader.ReadString();
             TestDone = reader.ReadBoolean();
             Remark = reader.ReadString();
-            // This parses the text written by StartTime.ToString(), so it depends on the current
-            // culture.
-            StartTime = DateTime.Parse(reader.ReadString());
-            EndTime = DateTime.Parse(reader.ReadString());
+            StartTime = DateTime.Parse(reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+            EndTime = DateTime.Parse(reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
             FlowSetTime = reader.ReadInt32();
             TimeBtwnMassMsrmnts = reader.ReadInt32();
             TestTime = reader.ReadDouble();

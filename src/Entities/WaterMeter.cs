@@ -1118,8 +1118,8 @@ namespace SharedDatabase.Entities
 
 			// The boolean before the data says whether a WaterMeterData block follows. True is
 			// written only the first time a given instance is met in savedWMDatas. Later meters
-			// sharing it, a null savedWMDatas, or a null WaterMeterData all write false and no
-			// block.
+			// sharing it write false and its index in savedWMDatas; a null savedWMDatas or a null
+			// WaterMeterData write false and -1.
 			if (null != this.WaterMeterData)
 			{
 				if (null != savedWMDatas)
@@ -1135,16 +1135,19 @@ namespace SharedDatabase.Entities
 					else
 					{
 						writer.Write(false);
+						writer.Write(savedWMDatas.IndexOf(this.WaterMeterData));
 					}
 				}
 				else
 				{
 					writer.Write(false);
+					writer.Write(-1);
 				}
 			}
 			else
 			{
 				writer.Write(false);
+				writer.Write(-1);
 			}
 
 			// The count comes first, then that many MeterTestRslt records. A null list is written
@@ -1246,22 +1249,15 @@ namespace SharedDatabase.Entities
 			}
 			else
 			{
-				// Reference not in file.
+				// Reference not in file: the index of the one it shares among those loaded so far.
+				int index = reader.ReadInt32();
 				this.WaterMeterData = null;
-				if (null != wmDatasRetrievedSoFar)
+				if (null != wmDatasRetrievedSoFar && index >= 0 && index < wmDatasRetrievedSoFar.Count)
 				{
 					//Hack: An #Nh PK needs to be filled in anyway.
 					//Fill it in but return always the same baster instance.
 					//The problem is that each loaded wmdata has a unique pk and nh gets confused ("object reference refers to an unsaved..") if the wmdata's id's are preserved and a database is loaded and saved again on hard disk.
-					foreach (WaterMeterData wmd in wmDatasRetrievedSoFar)
-					{
-						// Takes only the first entry, whatever it is. With several kinds of meter
-						// in one file, every record written with false gets the first loaded
-						// WaterMeterData, not the one it was saved with. With a null or empty list
-						// it stays null, and every method that reads WaterMeterData then throws.
-						this.WaterMeterData = wmd;
-						break;
-					}
+					this.WaterMeterData = wmDatasRetrievedSoFar[index];
 				}
 			}
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Common;
 using SharedDatabase.Entities;
 using SharedDatabase.Output;
@@ -13,7 +15,7 @@ namespace SharedDatabase.Tests
         [Fact]
         public void BatchWrittenAndReadBackKeepsResultsAndMeters()
         {
-            var start = new DateTime(2024, 5, 6, 7, 8, 9);
+            var start = new DateTime(2024, 5, 6, 7, 8, 9, 125);
             var batch = new Batch { BatchNr = 42, ProgramVersion = "1.2", ProcedureName = "P1", IsRemoteProcedure = true, UserName = "anna", StartTime = start };
             var q3 = new TestData { Name = "Q3", Repeats = 2, Qtg = 2.5, ErrLimLo = -2, ErrLimHi = 2, Evaluate = true };
             var q3Rslt = new TestRslt(batch, q3, 1, 1) { Components = new Components(1, "Bench 1", "pump", "flow", "scale", "valve", "div") };
@@ -22,9 +24,10 @@ namespace SharedDatabase.Tests
             batch.TestRslts.Add(q3Rslt);
             batch.TestRslts.Add(q3Rslt2);
             var data = new WaterMeterData { ProductName = "WM-15" };
-            foreach (var serial in new[] { "A1", "A2" })
+            var data20 = new WaterMeterData { ProductName = "WM-20" };
+            foreach (var serial in new[] { "A1", "A2", "B1", "B2" })
             {
-                var meter = new WaterMeter { SerialNr = serial, SerialNrAux = serial + "b", WaterMeterData = data, Batch = batch };
+                var meter = new WaterMeter { SerialNr = serial, SerialNrAux = serial + "b", WaterMeterData = serial[0] == 'A' ? data : data20, Batch = batch };
                 meter.MeterTestRslts.Add(new MeterTestRslt(meter, q3Rslt, CompoundMeterId.Neither) { Error = 0.5, TestDone = true, Passed = true });
                 meter.MeterTestRslts.Add(new MeterTestRslt(meter, q3Rslt2, CompoundMeterId.Secondary) { Error = -0.25, TestDone = true, Passed = true });
                 batch.WaterMeters.Add(meter);
@@ -34,7 +37,11 @@ namespace SharedDatabase.Tests
             batch.WaterMeters[0].CompleteTestInfos = AlrenoTestInfo.GetTestInfos(LogType.S620);
 
             var stream = new MemoryStream();
+            // Written under another culture than the one that reads it.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             batch.WriteBinary(new BinaryWriter(stream));
+            CultureInfo.CurrentCulture = culture;
             stream.Position = 0;
             Batch.ReadStart(new BinaryReader(stream), out int batchNr, out string version, out string procedure, out bool remote);
             Assert.Equal(new object[] { 42, "1.2", "P1", true }, new object[] { batchNr, version, procedure, remote });
@@ -44,6 +51,7 @@ namespace SharedDatabase.Tests
 
             Assert.Equal(42, read.BatchNr);
             Assert.Equal(start, read.StartTime);
+            Assert.Equal(start, read.TestRslts[1].StartTime);
             Assert.Single(read.Tests);
             Assert.Same(read.Tests[0], read.TestRslts[0].TestData);
             Assert.Same(read.Tests[0], read.TestRslts[1].TestData);
@@ -53,9 +61,10 @@ namespace SharedDatabase.Tests
             Assert.Equal(2.4, read.TestRslts[1].Flow);
             Assert.Same(read, read.TestRslts[1].Batch);
 
-            Assert.Equal(new[] { "A1", "A2" }, new[] { read.WaterMeters[0].SerialNr, read.WaterMeters[1].SerialNr });
+            Assert.Equal(new[] { "A1", "A2", "B1", "B2" }, read.WaterMeters.Select(m => m.SerialNr));
             Assert.Same(read.WaterMeters[0].WaterMeterData, read.WaterMeters[1].WaterMeterData);
-            Assert.Equal("WM-15", read.WaterMeters[1].WaterMeterData.ProductName);
+            Assert.Same(read.WaterMeters[2].WaterMeterData, read.WaterMeters[3].WaterMeterData);
+            Assert.Equal(new[] { "WM-15", "WM-15", "WM-20", "WM-20" }, read.WaterMeters.Select(m => m.WaterMeterData.ProductName));
             var secondary = read.WaterMeters[1].MeterTestRslts[1];
             Assert.Same(read.TestRslts[1], secondary.TestRslt);
             Assert.Same(read.WaterMeters[1], secondary.WaterMeter);
