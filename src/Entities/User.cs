@@ -66,11 +66,14 @@ namespace SharedDatabase.Entities
 
     public virtual object Clone()
     {
-      User user = new User(UserName, Number, false);
+      User user = new User(UserName, Number, powerUser);
       user.FullName = FullName;
       user.Number = Number;
       user.Tag = Tag;
       user.Password = Password;
+      user.Password2 = Password2;
+      user.Password3 = Password3;
+      user.Password4 = Password4;
       user.LastPwChange = LastPwChange;
 
       return user;
@@ -122,7 +125,7 @@ namespace SharedDatabase.Entities
     public virtual bool IsPasswordUsedInPast(string passwordCandidate)
     {
       string encPassword = EncryptedPassword(passwordCandidate);
-      return encPassword == Password || encPassword == Password2 || encPassword == Password3;
+      return encPassword == Password || encPassword == Password2 || encPassword == Password3 || encPassword == Password4;
     }
 
     public virtual bool IsPasswordExpired()
@@ -194,10 +197,12 @@ namespace SharedDatabase.Entities
 
         if (IsPasswordExpired())
         {
-          PasswordChangeDlg dlg = new PasswordChangeDlg(UserName);
-          if (dlg.ShowDialog() != DialogResult.OK)
+          using (PasswordChangeDlg dlg = new PasswordChangeDlg(UserName))
           {
-            return false;
+            if (dlg.ShowDialog() != DialogResult.OK)
+            {
+              return false;
+            }
           }
         }
 
