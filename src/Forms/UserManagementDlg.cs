@@ -252,6 +252,8 @@ namespace SharedDatabase.Forms
                 return;
 
             ITransaction t = null;
+            ISession remoteSession = null;
+            ISession localSession = null;
             try
             {
                 // UsersDB.CreateSession uses whatever DbType and ConnectionString are set at the
@@ -260,13 +262,13 @@ namespace SharedDatabase.Forms
                 // database.
                 UsersDB.DbType = Common.CurrentUser.RemoteUsersDB.DbType;
                 UsersDB.ConnectionString = Common.CurrentUser.RemoteUsersDB.ConnectionString;
-                ISession remoteSession = UsersDB.CreateSession();
+                remoteSession = UsersDB.CreateSession();
                 IList<User> listOfRemoteUsers = remoteSession.QueryOver<User>().List();
                 IList<Group> listOfRemoteGroups = remoteSession.QueryOver<Group>().List();
 
                 UsersDB.DbType = Common.CurrentUser.LocalUsersDB.DbType;
                 UsersDB.ConnectionString = Common.CurrentUser.LocalUsersDB.ConnectionString;
-                ISession localSession = UsersDB.CreateSession();
+                localSession = UsersDB.CreateSession();
                 // Every delete and save below runs in this one transaction, so a rollback restores
                 // both the local users and the local groups.
                 t = localSession.BeginTransaction();
@@ -315,7 +317,14 @@ namespace SharedDatabase.Forms
             {
                 if (t != null)
                     t.Rollback();
+                if (localSession != null && localSession != session)
+                    localSession.Dispose();
                 MessageBox.Show(Resources.Strings.Copying_remote_users_failed, Resources.Strings.Confirmation, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            finally
+            {
+                if (remoteSession != null)
+                    remoteSession.Dispose();
             }
         }
     }
