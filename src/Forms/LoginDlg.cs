@@ -299,7 +299,7 @@ namespace SharedDatabase.Forms
 								break;
 						}
 					}
-					catch (Exception) { }
+					catch (Exception ex) { log.Error("User lookup failed", ex); }
 
                     if (valid) break;
                     authorizedAs = AuthorizedAs.RemoteUser;
@@ -389,7 +389,7 @@ namespace SharedDatabase.Forms
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex) { log.Error("User lookup by tag failed", ex); }
                 authorizedAs = AuthorizedAs.RemoteUser;
             }
             if (valid)
