@@ -1252,7 +1252,7 @@ namespace SharedDatabase.Entities
 				// Reference not in file: the index of the one it shares among those loaded so far.
 				int index = reader.ReadInt32();
 				this.WaterMeterData = null;
-				if (null != wmDatasRetrievedSoFar && index >= 0 && index < wmDatasRetrievedSoFar.Count)
+				if (null != wmDatasRetrievedSoFar && index >= 0)
 				{
 					//Hack: An #Nh PK needs to be filled in anyway.
 					//Fill it in but return always the same baster instance.
