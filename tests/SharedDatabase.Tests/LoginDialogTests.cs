@@ -99,6 +99,18 @@ namespace SharedDatabase.Tests
 
         static string State(Form dlg, int workplace) { return (string)Ui.Get<PictureBox>(dlg, "loginStatePictureBox" + workplace).Image.Tag; }
 
+        /// <summary>
+        /// Lays a card that cannot be read (it is gone during the read) on the reader, then takes
+        /// it away; the card file stays absent.
+        /// </summary>
+        static void PresentUnreadableCard(Form dlg, string card)
+        {
+            Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", "/proc/self/mem");
+            Assert.True(Ui.WaitFor(() => dlg.BackColor == Color.Green));
+            Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", card);
+            Assert.True(Ui.WaitFor(() => dlg.BackColor != Color.Green));
+        }
+
         [Fact]
         public void EachDialogLaysOutItsControlsApartInsideTheirParents()
         {
@@ -235,6 +247,9 @@ namespace SharedDatabase.Tests
                 dlg.Show();
                 Assert.EndsWith(" (NFC)", dlg.Text);
                 var errors = Ui.OnNextModal();
+                PresentUnreadableCard(dlg, card);
+                Assert.True(dlg.Visible);
+                Assert.Null(CurrentUser.User);
                 File.WriteAllText(card, "04A1B2\n");
                 Assert.True(Ui.WaitFor(() => !dlg.Visible));
                 Assert.Empty(errors);
@@ -246,27 +261,23 @@ namespace SharedDatabase.Tests
         }
 
         [Fact]
-        public void CardThatCannotBeReadLogsNoOneInAndTheNextCardDoes()
+        public void WorkplaceDialogsSkipACardThatCannotBeReadAndLogInTheNextCard()
         {
             images.SetValue(null, new NamedImages());
             Environment.SetEnvironmentVariable("GEMCARD_READERS", "ACS NFC Reader");
-            foreach (var dlg in new Form[] { new LoginDlg(), new DoubleLoginDlg(), new TripleLoginDlg() })
+            foreach (var dlg in new Form[] { new DoubleLoginDlg(), new TripleLoginDlg() })
                 using (dlg)
                 {
-                    // A card file that exists but cannot be read: the card is gone during the read.
-                    Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", "/proc/self/mem");
                     dlg.Show();
-                    if (!(dlg is LoginDlg)) dlg.ActiveControl = Ui.Get<TextBox>(dlg, "userNameTextBox1");
+                    dlg.ActiveControl = Ui.Get<TextBox>(dlg, "userNameTextBox1");
                     var errors = Ui.OnNextModal();
-                    Assert.True(Ui.WaitFor(() => dlg.BackColor == Color.Green));
-                    Environment.SetEnvironmentVariable("GEMCARD_CARD_FILE", card);
-                    Assert.True(Ui.WaitFor(() => dlg.BackColor != Color.Green));
+                    PresentUnreadableCard(dlg, card);
                     Assert.True(dlg.Visible);
                     Assert.Empty(errors);
                     Assert.Null(CurrentUser.User);
 
                     File.WriteAllText(card, "04A1B2\n");
-                    Assert.True(Ui.WaitFor(() => dlg is LoginDlg ? !dlg.Visible : State(dlg, 1) == "accepted"));
+                    Assert.True(Ui.WaitFor(() => State(dlg, 1) == "accepted"));
                     Assert.Equal("anna", CurrentUser.User.ToString());
                     dlg.Close();
                     File.Delete(card);
