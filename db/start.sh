@@ -14,5 +14,10 @@ if [ ${#need[@]} -gt 0 ]; then
 fi
 
 cluster=$(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}')
-pg_ctlcluster $cluster start 2>/dev/null || true
+# A server that was not shut down (the machine stopped under it) leaves its socket lock, which
+# keeps a new server from starting when another process has taken the pid written in it.
+if pg_lsclusters -h | awk 'NR==1 {exit $4 != "down"}'; then
+    rm -f /var/run/postgresql/.s.PGSQL.*
+    pg_ctlcluster $cluster start
+fi
 su postgres -c "psql -q -c \"alter user postgres password 'postgres'\""
