@@ -30,7 +30,7 @@ namespace SharedDatabase.Entities
         /// not affect the event. A null list leaves it empty.
         /// </summary>
         public Event(string bench, string source, EventClass eventClass, Severity severity, string message, string moreInfo, IList<Subscriber> subscribers
-            , SubscriberGroup subscriberGroups = 0) : this()
+            , SubscriberGroup subscriberGroups = SubscriberGroup.None) : this()
         {
             this.TimeStamp = DateTime.Now;
             this.Bench = bench;

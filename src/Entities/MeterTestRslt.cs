@@ -190,7 +190,7 @@ namespace SharedDatabase.Entities
         {
             // Compound meters carry two serial numbers; slot 2 is reported with the auxiliary one,
             // every other slot with the main one.
-            return CompoundMeterId == 2 ? WaterMeter.SerialNrAux : WaterMeter.SerialNr;
+            return CompoundMeterId == (byte)Common.CompoundMeterId.Secondary ? WaterMeter.SerialNrAux : WaterMeter.SerialNr;
         }
 
         public virtual string EndState()

@@ -226,7 +226,7 @@ namespace SharedDatabase.Forms
         private User TryAuthorize(string user, string password, LoginMethod method)
         {
             if (Common.Utils.IsPowerUser(user, password))
-                return new User(user, 6, true); //6 is Administrator id in the portable version
+                return new User(user, (int)GID.gid_administrator, true);
 
             User u = null;
             bool authorized = false;
@@ -278,7 +278,7 @@ namespace SharedDatabase.Forms
         private void aliasLabel1_Click(object sender, EventArgs e)
         {
             Method1++;
-            if (Method1 == LoginMethod.UserNoAndPassword + 1)
+            if (Method1 == LoginMethod.End)
                 Method1 = LoginMethod.UserNameAndPassword;
 
             aliasLabel1.Text = GetAliasLabel(Method1);
@@ -287,7 +287,7 @@ namespace SharedDatabase.Forms
         private void aliasLabel2_Click(object sender, EventArgs e)
         {
             Method2++;
-            if (Method2 == LoginMethod.UserNoAndPassword + 1)
+            if (Method2 == LoginMethod.End)
                 Method2 = LoginMethod.UserNameAndPassword;
 
             aliasLabel2.Text = GetAliasLabel(Method2);

@@ -245,7 +245,7 @@ namespace SharedDatabase.Forms
             // Power-users may login with any password (also 'old' ones!)
             if (valid) 
             {
-                CurrentUser.Change(new SharedDatabase.Entities.User(user, 6, true), parentForm);
+                CurrentUser.Change(new SharedDatabase.Entities.User(user, (int)GID.gid_administrator, true), parentForm);
             }
 
             // but if user is not power-user then he must be verified against
