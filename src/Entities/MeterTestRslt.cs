@@ -267,7 +267,7 @@ namespace SharedDatabase.Entities
         public virtual string PassedColorStr(string yesNoFormatOrEmpty)
         {
             if (string.IsNullOrEmpty( yesNoFormatOrEmpty))
-                return Passed ? Utils.PassedColorStr(Passed, Evaluate()) : Utils.PassedColorStr(Passed, Evaluate());
+                return Utils.PassedColorStr(Passed, Evaluate());
             var strs = yesNoFormatOrEmpty.Split('~');
             // A format without '~' gives one element, e.g. "Yes" returns "Yes" when passed and
             // Strings.No when failed; an empty first field returns an empty string.

@@ -736,21 +736,21 @@ namespace SharedDatabase.Entities
 					// The name match ignores case. The first matching entry in list order wins.
 					if (mtr.Name().ToLower().Equals(nameLower))
 					{
-						if (((int)meterId == (int)mtr.CompoundMeterId))
+						if (((int)meterId == mtr.CompoundMeterId))
 						{
 							return mtr;
 						}
-						else if (meterId == Common.CompoundMeterId.Both && (int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Neither)
+						else if (meterId == Common.CompoundMeterId.Both && mtr.CompoundMeterId == (int)Common.CompoundMeterId.Neither)
 						{
 							//Tests that are not related to a compound meter will always return their rslt if named requested.
 							return mtr;
 						}
-						else if (meterId == Common.CompoundMeterId.Both && (int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Primary)
+						else if (meterId == Common.CompoundMeterId.Both && mtr.CompoundMeterId == (int)Common.CompoundMeterId.Primary)
 						{
 							//Backwards compatiblity (old code didn't set the compound meter id and published for one meter only), capitulate.
 							return mtr;
 						}
-						else if (meterId == Common.CompoundMeterId.Both && (int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Secondary)
+						else if (meterId == Common.CompoundMeterId.Both && mtr.CompoundMeterId == (int)Common.CompoundMeterId.Secondary)
 						{
 							//Backwards compatiblity (old code didn't set the compound meter id and published for one meter only), capitulate.
 							return mtr;
@@ -922,7 +922,7 @@ namespace SharedDatabase.Entities
 					// Matches on name and this entry's own compound id, so a compound meter's two
 					// same-named tests copy from their own counterparts. Entries only in src are
 					// not added, and a disabled src copies no results.
-					MeterTestRslt other = src.GetMeterTestRslt(mtr.Name(), (Common.CompoundMeterId)(int)mtr.CompoundMeterId);
+					MeterTestRslt other = src.GetMeterTestRslt(mtr.Name(), (Common.CompoundMeterId)mtr.CompoundMeterId);
 					if (null != other)
 					{
 						mtr.CopyContentFrom(other);
@@ -963,7 +963,7 @@ namespace SharedDatabase.Entities
 				{
 					// Tests whose compound id is Both are left out of the displayed names. Only
 					// Neither, Primary and Secondary entries pass.
-					if (((int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Neither || (int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Primary || (int)mtr.CompoundMeterId == (int)Common.CompoundMeterId.Secondary))
+					if ((mtr.CompoundMeterId == (int)Common.CompoundMeterId.Neither || mtr.CompoundMeterId == (int)Common.CompoundMeterId.Primary || mtr.CompoundMeterId == (int)Common.CompoundMeterId.Secondary))
 					{
 						if (mtr.TestDone && mtr.Publish() != Common.Publish.Neither && mtr.Publish() != Common.Publish.NoPublishNoDisplay)
 						{

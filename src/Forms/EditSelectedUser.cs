@@ -170,7 +170,6 @@ namespace SharedDatabase.Forms
                 }
 
                 // update groups:
-                IList<SharedDatabase.Entities.Group> groups = user.Groups;
                 for (int i = 0; i < displayedGroups.Count; i++)
                 {
                     SharedDatabase.Entities.Group group = displayedGroups[i];

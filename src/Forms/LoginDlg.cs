@@ -331,14 +331,14 @@ namespace SharedDatabase.Forms
 
         private void aliasLabel_Click(object sender, EventArgs e)
         {
-            Method = (LoginMethod)((int)Method+1);
+            Method++;
             if (Method == LoginMethod.End) Method = LoginMethod.UserNameAndPassword;
             aliasLabel.Text = GetAliasLabel();
         }
 
         private void userNameTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (Convert.ToInt32(e.KeyChar) == (int)13)
+            if (Convert.ToInt32(e.KeyChar) == 13)
             {
                 passwordTextBox.Focus();
             }
@@ -347,7 +347,7 @@ namespace SharedDatabase.Forms
 
         private void passwordTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (Convert.ToInt32(e.KeyChar) == (int)13)
+            if (Convert.ToInt32(e.KeyChar) == 13)
             {
                 okButton_Click(sender, e);
             }

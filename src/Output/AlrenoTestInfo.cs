@@ -484,7 +484,7 @@ namespace SharedDatabase.Output
             // Upper flows get R90_100, lower flows R100_110, and anything else R95_105.
             var range = isQ4Q3Qn ? Range.R90_100 : (isQ2Q1Qt ? Range.R100_110 : Range.R95_105);
 
-            var tInfo = new AlrenoTestInfo
+            return new AlrenoTestInfo
             {
                 TestName = fullTestNameWoPart,
                 PruefungsNrDB = luID,
@@ -503,7 +503,6 @@ namespace SharedDatabase.Output
                 Uncertainty = test.Uncertainty,
                 TestMethod = test.Method
             };
-            return tInfo;
         }
 
         public override string ToString()
