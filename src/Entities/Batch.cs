@@ -221,19 +221,19 @@ namespace SharedDatabase.Entities
 		/// </summary>
 		public virtual long ErrorFlags()
 		{
-			long testFlags = 0;
+			long errorFlags = 0;
 			foreach (var testRslt in TestRslts)
 			{
-				testFlags |= testRslt.ErrorFlags;
+				errorFlags |= testRslt.ErrorFlags;
 			}
 			foreach (var meter in WaterMeters)
 			{
 				if (!meter.Disabled)
 				{
-					testFlags |= meter.ErrorFlags;
+					errorFlags |= meter.ErrorFlags;
 				}
 			}
-			return testFlags;
+			return errorFlags;
 		}
 
 		public virtual long InfoFlags()

@@ -282,9 +282,9 @@ namespace SharedDatabase.Entities
             Passed = false;
         }
 
-        public MeterTestRslt(WaterMeter waterMeterRslt, TestRslt testRslt, CompoundMeterId compoundMeterId)
+        public MeterTestRslt(WaterMeter waterMeter, TestRslt testRslt, CompoundMeterId compoundMeterId)
             : this() {
-            WaterMeter = waterMeterRslt;
+            WaterMeter = waterMeter;
             TestRslt = testRslt;
             CompoundMeterId = (byte)compoundMeterId;
         }

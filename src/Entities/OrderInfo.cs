@@ -147,8 +147,8 @@ namespace SharedDatabase.Entities
             case 1:
                 // Lists every state from New up to but not including the Count sentinel, so adding a
                 // state before Count also makes it valid in ValidateParam.
-                for (OrderState oi = OrderState.New; oi < OrderState.Count; ++oi)
-                    ss.Add(oi.ToString());
+                for (OrderState state = OrderState.New; state < OrderState.Count; ++state)
+                    ss.Add(state.ToString());
                 return ss;
             default:
                 return null;            // all params have no choice
@@ -268,10 +268,10 @@ namespace SharedDatabase.Entities
                     message = "Order must have up to 10 digits";
                     return false;
                 }
-                long val2;
+                long orderNr;
                 // Leading zeros and spaces pass TryParse, e.g. "0000000042" is accepted as 42;
                 // zero and negative values are rejected.
-                if (!long.TryParse(str, out val2) || val2 <= 0) {
+                if (!long.TryParse(str, out orderNr) || orderNr <= 0) {
                     message = "Order must be a positive integer number up to 9999999999";
                     return false;
                 }

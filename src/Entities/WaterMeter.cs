@@ -469,16 +469,16 @@ namespace SharedDatabase.Entities
 		/// <returns>list of MeterTestRslt</returns>
 		public virtual IList<MeterTestRslt> AutoMeterTestRslts(string param)
 		{
-			int index = param.Length;
+			int paramLength = param.Length;
 			IList<MeterTestRslt> list = new List<MeterTestRslt>();
 
 			foreach (MeterTestRslt mtr in this.MeterTestRslts)
 			{
-				// Matches names of the form '[' + param + ']'. With param "20", index is 2: the
+				// Matches names of the form '[' + param + ']'. With param "20", paramLength is 2: the
 				// name must be longer than 3 characters, param must first appear at position 1,
 				// and position 3 must be ']'. "[20]Test" matches; "[205]x" does not. A null param
 				// throws.
-				if ((index + 1 < mtr.Name().Length) && ('[' == mtr.Name()[0]) && (1 == mtr.Name().IndexOf(param)) && (']' == mtr.Name()[index + 1]))
+				if ((paramLength + 1 < mtr.Name().Length) && ('[' == mtr.Name()[0]) && (1 == mtr.Name().IndexOf(param)) && (']' == mtr.Name()[paramLength + 1]))
 				{
 					list.Add(mtr);
 				}
@@ -1220,9 +1220,9 @@ namespace SharedDatabase.Entities
 
 			this.RawTestInfos = rawInfos;
 
-			int count2 = reader.ReadInt32();
-			SharedDatabase.Output.AlrenoTestInfo[] completeInfos = new AlrenoTestInfo[count2];
-			for (int i = 0; i < count2; i++)
+			int completeInfoCount = reader.ReadInt32();
+			SharedDatabase.Output.AlrenoTestInfo[] completeInfos = new AlrenoTestInfo[completeInfoCount];
+			for (int i = 0; i < completeInfoCount; i++)
 			{
 				SharedDatabase.Output.AlrenoTestInfo completeInfo = new AlrenoTestInfo();
 				completeInfo.ReadBinary(reader);

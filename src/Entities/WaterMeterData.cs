@@ -314,16 +314,16 @@ namespace SharedDatabase.Entities
 
             // Uses the field-wise Equals above, so the first entry with identical values wins and
             // duplicates already in the list are never reported.
-            WaterMeterData i = list.FirstOrDefault(x => x.Equals(item));
+            WaterMeterData existing = list.FirstOrDefault(x => x.Equals(item));
             // insert is not found
-            if (i == null)
+            if (existing == null)
             {
                 // The passed instance itself is added and returned, not a copy, so later changes
                 // to it also change the list entry.
                 list.Add(item);
                 return item;
             }
-            return i;
+            return existing;
         }
 
         /// <summary>

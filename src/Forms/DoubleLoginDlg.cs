@@ -234,11 +234,11 @@ namespace SharedDatabase.Forms
             if (!noDatabase)
             {
                 DBSettings settings = CurrentUser.LocalUsersDB;
-                int num;
+                int number;
                 if (method == LoginMethod.FullNameAndPassword)
                     u = User.LoadUserByFullName(user, settings);
                 else if (method == LoginMethod.UserNoAndPassword)
-                    u = int.TryParse(user, out num) ? User.LoadUserByNumber(num, settings) : null;
+                    u = int.TryParse(user, out number) ? User.LoadUserByNumber(number, settings) : null;
                 else
                     u = User.LoadUserByName(user, settings);
                 if (u != null)
@@ -253,9 +253,9 @@ namespace SharedDatabase.Forms
                             authorized = u.AuthorizeFullName(user, password, requiredGroupMembership, parentForm);
                             break;
                         case LoginMethod.UserNoAndPassword:
-                            if (!int.TryParse(user, out num))
+                            if (!int.TryParse(user, out number))
                                 break;
-                            authorized = u.AuthorizeNumber(num, password, requiredGroupMembership, parentForm);
+                            authorized = u.AuthorizeNumber(number, password, requiredGroupMembership, parentForm);
                             break;
                     }
                 }
@@ -299,10 +299,10 @@ namespace SharedDatabase.Forms
 
             card.Connect(smartCardReader, GemCard.SHARE.Shared, GemCard.PROTOCOL.T0orT1);
 
-            APDUResponse Resp;
+            APDUResponse response;
             try
             {
-                Resp = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
+                response = card.Transmit(new APDUCommand(0xFF, 0xCA, 0x00, 0x00, null, 7));
             }
             catch (Exception)
             {
@@ -313,7 +313,7 @@ namespace SharedDatabase.Forms
                 card.Disconnect(GemCard.DISCONNECT.Leave);
             }
 
-            string tag = Resp.ToString();
+            string tag = response.ToString();
 
             bool authorized = false;
 

@@ -144,9 +144,9 @@ namespace SharedDatabase.Forms
             }
             if (txtPassword.Text != string.Empty && !userHasToChangePasswdCheckBox.Checked)
             {
-                if (!SharedDatabase.Entities.User.IsPasswordMeetsRequirements(txtPassword.Text, out string defaultMessage))
+                if (!SharedDatabase.Entities.User.IsPasswordMeetsRequirements(txtPassword.Text, out string explanation))
                 {
-                    MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements + Environment.NewLine + defaultMessage, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(Resources.Strings.Password_does_not_meet_requirements + Environment.NewLine + explanation, Resources.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
                 }
             }

@@ -253,16 +253,16 @@ namespace SharedDatabase.Forms
             // but that condition is unnecessary if we're logging into gui that doesn't require one.
             if (!valid && !noDatabase)
             {
-                DBSettings[] users = new DBSettings[] { CurrentUser.RemoteUsersDB, CurrentUser.LocalUsersDB };
+                DBSettings[] usersDbs = new DBSettings[] { CurrentUser.RemoteUsersDB, CurrentUser.LocalUsersDB };
                 authorizedAs = AuthorizedAs.User;
-                foreach (DBSettings dbUser in users)
+                foreach (DBSettings usersDb in usersDbs)
                 {
                     try
                     {
 						switch (Method)
 						{
 							case LoginMethod.UserNameAndPassword:
-								Entities.User currentUser = Entities.User.LoadUserByName(user, dbUser);
+								Entities.User currentUser = Entities.User.LoadUserByName(user, usersDb);
 								if (currentUser != null)
 								{
 									valid = currentUser.Authorize(user, password, requiredGroupMembership, parentForm);
@@ -270,7 +270,7 @@ namespace SharedDatabase.Forms
 								break;
 
 							case LoginMethod.FullNameAndPassword:
-								Entities.User curentFullNameUser = Entities.User.LoadUserByFullName(user, dbUser);
+								Entities.User curentFullNameUser = Entities.User.LoadUserByFullName(user, usersDb);
 								if (curentFullNameUser != null)
 								{
 									valid = curentFullNameUser.AuthorizeFullName(user, password, requiredGroupMembership, parentForm);
@@ -287,7 +287,7 @@ namespace SharedDatabase.Forms
 								{
 									break;
 								}
-								Entities.User curentUser = Entities.User.LoadUserByNumber(code, dbUser);
+								Entities.User curentUser = Entities.User.LoadUserByNumber(code, usersDb);
 								if (curentUser != null)
 								{
 									valid = curentUser.AuthorizeNumber(code, password, requiredGroupMembership, parentForm);
@@ -371,14 +371,14 @@ namespace SharedDatabase.Forms
                 card.Disconnect(GemCard.DISCONNECT.Leave);
             }
             string tag = cardResponse.ToString();
-            DBSettings[] users = new DBSettings[] { CurrentUser.RemoteUsersDB, CurrentUser.LocalUsersDB };
+            DBSettings[] usersDbs = new DBSettings[] { CurrentUser.RemoteUsersDB, CurrentUser.LocalUsersDB };
             bool valid = false;
             AuthorizedAs authorizedAs = AuthorizedAs.User;
-            foreach (DBSettings dbUser in users)
+            foreach (DBSettings usersDb in usersDbs)
             {
                 try
                 {
-                    SharedDatabase.Entities.User currentUser = SharedDatabase.Entities.User.LoadUserByTag(tag, dbUser);
+                    SharedDatabase.Entities.User currentUser = SharedDatabase.Entities.User.LoadUserByTag(tag, usersDb);
                     if (currentUser != null)
                     {
                         valid = currentUser.AuthorizeTag(tag, requiredGroupMembership, parentForm);
